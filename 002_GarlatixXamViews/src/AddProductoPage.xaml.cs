@@ -1,5 +1,5 @@
 using System;
-using Garlatix.Models.ProductosServicios;
+using static Garlatix.Models.ProductosServicios;
 using Garlatix.Xam.Helpers;
 using Newtonsoft.Json;
 using Syncfusion.XForms.Buttons;

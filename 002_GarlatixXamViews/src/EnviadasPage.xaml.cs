@@ -1,4 +1,4 @@
-using Garlatix.Models.Solicitudes;
+using static Garlatix.Models.Solicitudes;
 using Garlatix.Xam.Helpers;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,6 @@
-using Garlatix.Models.Mensajes;
-using Garlatix.Models.ProductosServicios;
-using Garlatix.Models.Usuarios;
+using static Garlatix.Models.Mensajes;
+using static Garlatix.Models.ProductosServicios;
+using static Garlatix.Models.Users;
 using Garlatix.Xam.Helpers;
 using Newtonsoft.Json;
 using Syncfusion.XForms.TextInputLayout;

@@ -1,5 +1,5 @@
 using Garlatix.Models;
-using Syncfusion.SfChat.XForms;
+using Syncfusion.XForms.Chat;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

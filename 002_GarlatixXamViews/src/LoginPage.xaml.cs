@@ -1,4 +1,4 @@
-using Garlatix.Models.Users;
+using static Garlatix.Models.Users;
 using Garlatix.Xam.Helpers;
 using Newtonsoft.Json;
 using System;

@@ -1,4 +1,4 @@
-using Garlatix.Models.ProductosServicios;
+using static Garlatix.Models.ProductosServicios;
 using Garlatix.Xam.Helpers;
 using Newtonsoft.Json;
 using System;

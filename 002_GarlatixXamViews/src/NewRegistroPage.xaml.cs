@@ -1,6 +1,6 @@
 using System;
 
-using Garlatix.Models.Users;
+using static Garlatix.Models.Users;
 using Garlatix.Xam.Helpers;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -19,6 +19,16 @@ namespace Garlatix.Xam
 
             InicializaEssentials();
 
+            // A phone's notification receiver hands each push notice to shared code through
+            // MessagingCenter, with the message text; it opens Recibidas when MainPage is shown.
+            MessagingCenter.Subscribe<object, string>(this, NotificationReceivedKey, (sender, message) =>
+            {
+                if (MainPage is Views.MainPage _mainPage)
+                {
+                    _mainPage.AddMessage(message);
+                }
+            });
+
             // An empty id means nobody is signed in; on first run the defaults store an empty id.
             if (Preferences.Get("iduser", "") != "")
             {
