@@ -138,11 +138,18 @@ namespace Garlatix.Phone
                         _alerts.Remove(alert);
                     alert.SetResult(rest == alert.Accept);
                     return "";
+                case "back":
+                    // The back button closes the page on top unless the page handles it itself.
+                    Page top = OpenModal();
+                    if (top == null || top.SendBackButtonPressed())
+                        return "";
+                    _app.MainPage.Navigation.PopModalAsync();
+                    return "";
                 case "push":
                     MessagingCenter.Send<object, string>(this, App.NotificationReceivedKey, rest);
                     return "";
                 default:
-                    return "Comandos: type NOMBRE TEXTO, tap NOMBRE, row LISTA N, pin N, menu [TEXTO], answer BOTÓN, push TEXTO, show, quit";
+                    return "Comandos: type NOMBRE TEXTO, tap NOMBRE, row LISTA N, pin N, menu [TEXTO], answer BOTÓN, back, push TEXTO, show, quit";
             }
         }
 
