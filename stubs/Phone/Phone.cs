@@ -263,9 +263,9 @@ namespace Garlatix.Phone
             return true;
         }
 
-        // Waits until no handler is running, nothing is queued for the main thread and no request
-        // is waiting for its answer, or only an alert waits for the user; then updates the pages
-        // shown, and waits again while that starts more work.
+        // Waits until no handler is running, nothing is queued for the main thread or the thread
+        // pool and no request is waiting for its answer, or only an alert waits for the user; then
+        // updates the pages shown, and waits again while that starts more work.
         void Settle()
         {
             for (int round = 0; round < 20; round++)
@@ -274,7 +274,7 @@ namespace Garlatix.Phone
                 while (limit.Elapsed < TimeSpan.FromSeconds(30))
                 {
                     Thread.Sleep(10);
-                    if (!_main.IsIdle(Quiet) || Volatile.Read(ref _httpInFlight) > 0)
+                    if (!_main.IsIdle(Quiet) || Volatile.Read(ref _httpInFlight) > 0 || ThreadPool.PendingWorkItemCount > 0)
                         continue;
                     if (_main.Operations == 0 || OpenAlert() != null || _main.IsIdle(LongQuiet))
                         break;
