@@ -214,19 +214,10 @@ namespace Garlatix.Phone
         // drawer or navigation page is showing.
         Page TopPage()
         {
-            Page page = OpenModal() ?? _app.MainPage;
-            while (true)
-            {
-                if (page is MasterDetailPage masterDetail)
-                    page = masterDetail.Detail;
-                else if (page is NavigationPage navigation)
-                    page = navigation.CurrentPage;
-                else
-                    return page;
-            }
+            return ShownPages().Last();
         }
 
-        // The pages on screen, outermost first.
+        // The pages on screen, outermost first and the page that fills the screen last.
         List<Page> ShownPages()
         {
             var pages = new List<Page>();
