@@ -22,7 +22,7 @@ namespace Garlatix.Xam.Views
             this.Content = sfChat;
         }
 
-        private void sfChat_SendMessage(object sender, SendMessageEventArgs e)
+        private async void sfChat_SendMessage(object sender, SendMessageEventArgs e)
         {
             PosChatMessages_Request cerrada_to = new PosChatMessages_Request()
             {
@@ -35,9 +35,11 @@ namespace Garlatix.Xam.Views
 
             string respuestaLogin = "";
 
-            // Sends the request as JSON; the server's reply comes back through the two ref
-            // strings.
-            HttpHelper.GenericHttpRequest("POST", GlobalVars.urlPostChatMessages, JsonConvert.SerializeObject(cerrada_to), ref respuestaLogin, ref json_text);
+            // Sends the request as JSON on a worker thread; the server's reply comes back in
+            // respuestaLogin and the reason of a failure in json_text, which the user is shown.
+            await Task.Run(() => HttpHelper.GenericHttpRequest("POST", GlobalVars.urlPostChatMessages, JsonConvert.SerializeObject(cerrada_to), ref respuestaLogin, ref json_text));
+            if (json_text != "")
+                await DisplayAlert("Error", json_text, "OK");
         }
     }
 

@@ -71,8 +71,13 @@ namespace Garlatix.Xam.Views
             {
                 HttpHelper.GenericHttpRequest("POST", GlobalVars.urlBuscaMapa, JsonConvert.SerializeObject(_request), ref sresponse, ref serror);
 
-                _response = JsonConvert.DeserializeObject<Buscar_Response>(sresponse);
+                // A failed request leaves sresponse empty and _response as the unsuccessful one above.
+                if (sresponse != "")
+                    _response = JsonConvert.DeserializeObject<Buscar_Response>(sresponse);
             });
+
+            if (serror != "")
+                await DisplayAlert("Error", serror, "OK");
 
             // The map keeps its previous pins when the search fails or returns no pins.
             if (_response.success)

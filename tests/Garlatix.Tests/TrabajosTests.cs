@@ -89,7 +89,13 @@ namespace Garlatix.Tests
             t.Registra("Beto", "beto", "pw", "Pan");
             t.Entra("beto", "pw");
 
-            string pantalla = t.Do("type txtbuscar MAT", "tap Buscar");
+            // A failed search is shown, and then the overlay goes away.
+            Preferences.Set("webservice", t.Url + "otro/");
+            Assert.Contains("** Alerta: Error: El servicio respondió con el error 404", t.Do("type txtbuscar MAT", "tap Buscar"));
+            Preferences.Set("webservice", t.Url);
+            Assert.DoesNotContain("Cargando...", t.Do("answer OK"));
+
+            string pantalla = t.Do("tap Buscar");
             Assert.Contains("Mapa: 2 pines", pantalla);
             Assert.Contains("1. Ana Gómez — Tomates", pantalla);
             Assert.Contains("2. Carlos — Clases de matemáticas", pantalla);
@@ -136,6 +142,8 @@ namespace Garlatix.Tests
             Assert.Contains("1. Te cambio pan por tomates | Ana Gómez", t.Do("menu Solicitudes", "menu Enviadas"));
             Assert.Contains("Beto: Te cambio pan por tomates", t.Do("row lvsolicitudes 1"));
             t.Do("type mensaje ¿Trato?", "tap Enviar");
+            Preferences.Set("webservice", t.Url + "otro/");
+            Assert.Contains("** Alerta: Error: El servicio respondió con el error 404", t.Do("type mensaje ¿Sigues?", "tap Enviar"));
 
             t.Entra("ana", "secreto");
             Assert.Contains("1. Te cambio pan por tomates | Beto", t.Do("menu Solicitudes", "menu Recibidas"));
