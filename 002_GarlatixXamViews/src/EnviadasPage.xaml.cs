@@ -105,12 +105,11 @@ namespace Garlatix.Xam.Views
                 overlay.IsVisible = true;
                 Task.Run(() =>                
                 {
-                    overlay.IsVisible = true;
-                    // Navigation must happen on the main thread, so the push is marshalled back
-                    // from the worker task.
+                    // The overlay and navigation must be touched on the main thread, so both are
+                    // marshalled back from the worker task.
                     Device.BeginInvokeOnMainThread(() =>
                     {
-
+                        overlay.IsVisible = true;
                         Navigation.PushModalAsync(new ChatPage(_item));
                     });
                 });                

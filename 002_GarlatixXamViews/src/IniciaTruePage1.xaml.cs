@@ -72,7 +72,7 @@ namespace Garlatix.Xam.Views
             overlay.IsVisible = false;
         }
 
-        private void Ingresar_Clicked(object sender, EventArgs e)
+        private async void Ingresar_Clicked(object sender, EventArgs e)
         {
             overlay.IsVisible = true;
 
@@ -87,9 +87,8 @@ namespace Garlatix.Xam.Views
                 mreq.snameuserFrom = Preferences.Get("usrname", "Un usuario");
 
                 string sresult = "", serror = "";
-                // This request runs synchronously on the UI thread, so the overlay set above is
-                // not drawn until the handler returns.
-                HttpHelper.GenericHttpRequest("POST", GlobalVars.urlMensaje1, JsonConvert.SerializeObject(mreq), ref sresult, ref serror);
+                // The request runs on a worker thread so the UI thread can draw the overlay set above.
+                await Task.Run(() => HttpHelper.GenericHttpRequest("POST", GlobalVars.urlMensaje1, JsonConvert.SerializeObject(mreq), ref sresult, ref serror));
 
                 if (serror == "")
                 {

@@ -94,10 +94,10 @@ namespace Garlatix.Xam.Views
 
                 Task.Run(() =>
                 {
-                    overlay.IsVisible = true;
-                     // PushModalAsync has to run on the main thread.
+                     // The overlay and PushModalAsync have to be touched on the main thread.
                      Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
+                        overlay.IsVisible = true;
                         await Navigation.PushModalAsync(new ChatPage(item));
                     });
                 });
