@@ -103,7 +103,7 @@ namespace Garlatix.Xam.Views
         /// smenuName must be a key already in MenuPages or one of the cases below; any other name
         /// adds nothing and the lookup that follows throws.
         /// </summary>
-        public bool ProcessPage(string smenuName)
+        public async Task<bool> ProcessPage(string smenuName)
         {
             if (!MenuPages.ContainsKey(smenuName))
                 switch (smenuName)
@@ -135,7 +135,7 @@ namespace Garlatix.Xam.Views
             {
                 Detail = newPage;
                 if (Device.RuntimePlatform == Device.Android)
-                    Task.Delay(100);
+                    await Task.Delay(100);
             }
 
             IsPresented = false;
@@ -147,7 +147,7 @@ namespace Garlatix.Xam.Views
             {
                 // Detail is changed on the main thread because this method can be called from
                 // other threads.
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     var smenuName = "Recibidas";
                     if (!MenuPages.ContainsKey(smenuName))
@@ -161,7 +161,7 @@ namespace Garlatix.Xam.Views
                         Detail = newPage;
 
                         if (Device.RuntimePlatform == Device.Android)
-                            Task.Delay(100);
+                            await Task.Delay(100);
                     }
 
                     IsPresented = false;

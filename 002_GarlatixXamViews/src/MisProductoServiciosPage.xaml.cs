@@ -135,8 +135,10 @@ namespace Garlatix.Xam.Views
                     } else
                     {
                         await DisplayAlert("", "El " +_item.stipoprodserv + " " + _item.snameprodserv  + " ha sido eliminado" , "OK");
-                        // Reloads so the deleted item leaves the list.
+                        // Reloads so the deleted item leaves the list; GetProductos hides the overlay
+                        // when the list is loaded.
                         GetProductos();
+                        return;
                     }
                 }
             }
