@@ -24,22 +24,22 @@ namespace Garlatix.Xam.Views
 
         private async void sfChat_SendMessage(object sender, SendMessageEventArgs e)
         {
-            PosChatMessages_Request cerrada_to = new PosChatMessages_Request()
+            PosChatMessages_Request _request = new PosChatMessages_Request()
             {
                 idsolicitudmessage = GlobalVars.pasoIdSolicitud,
                 siduser = Preferences.Get("iduser", ""),
                 stexto = e.Message.Text
             };
 
-            string json_text = "";
+            string serror = "";
 
-            string respuestaLogin = "";
+            string sresponse = "";
 
             // Sends the request as JSON on a worker thread; the server's reply comes back in
-            // respuestaLogin and the reason of a failure in json_text, which the user is shown.
-            await Task.Run(() => HttpHelper.GenericHttpRequest("POST", GlobalVars.urlPostChatMessages, JsonConvert.SerializeObject(cerrada_to), ref respuestaLogin, ref json_text));
-            if (json_text != "")
-                await DisplayAlert("Error", json_text, "OK");
+            // sresponse and the reason of a failure in serror, which the user is shown.
+            await Task.Run(() => HttpHelper.GenericHttpRequest("POST", GlobalVars.urlPostChatMessages, JsonConvert.SerializeObject(_request), ref sresponse, ref serror));
+            if (serror != "")
+                await DisplayAlert("Error", serror, "OK");
         }
     }
 
@@ -59,11 +59,11 @@ namespace Garlatix.Xam.Views
             this.viewModel = bindable.FindByName<ViewModels.ChatViewModel>("viewModel");
             // Hooked to the view model's list so each added message scrolls into view;
             // OnDetachingFrom removes the handler so the list does not keep this behavior alive.
-            this.viewModel.Messages.CollectionChanged += Messages_CollectionChanged1;
+            this.viewModel.Messages.CollectionChanged += Messages_CollectionChanged;
             base.OnAttachedTo(bindable);
         }
 
-        private async void Messages_CollectionChanged1(object sender, NotifyCollectionChangedEventArgs e)
+        private async void Messages_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Only additions scroll; removals, moves and resets leave the view where it is.
             if (e.Action == NotifyCollectionChangedAction.Add)
@@ -79,7 +79,7 @@ namespace Garlatix.Xam.Views
 
         protected override void OnDetachingFrom(ChatPage bindable)
         {
-            this.viewModel.Messages.CollectionChanged -= Messages_CollectionChanged1;
+            this.viewModel.Messages.CollectionChanged -= Messages_CollectionChanged;
             this.sfChat = null;
             this.viewModel = null;
             base.OnDetachingFrom(bindable);
