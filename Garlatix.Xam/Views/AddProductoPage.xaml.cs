@@ -88,8 +88,7 @@ namespace Garlatix.Xam.Views
                     HttpHelper.GenericHttpRequest("POST", GlobalVars.urlNewProduct, JsonConvert.SerializeObject(_request), ref sresponse, ref serror);
                     if (sresponse != "")
                     {
-                        NewProduct_response _response = new NewProduct_response();
-                        _response = JsonConvert.DeserializeObject<NewProduct_response>(sresponse);
+                        NewProduct_response _response = JsonConvert.DeserializeObject<NewProduct_response>(sresponse);
                         // An empty errormessage from the server means the entry was saved.
                         if (_response.errormessage == "")
                         {

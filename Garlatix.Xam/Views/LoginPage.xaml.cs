@@ -46,19 +46,18 @@ namespace Garlatix.Xam.Views
 
                         if (sresponse != "")
                         {
-                            LoginUser_Response _token = new LoginUser_Response();
-                            _token = JsonConvert.DeserializeObject<LoginUser_Response>(sresponse);
+                            LoginUser_Response _response = JsonConvert.DeserializeObject<LoginUser_Response>(sresponse);
 
                             // An empty errormessage means success. Only then are the user id and
                             // name stored.
-                            if (_token.errormessage == "")
+                            if (_response.errormessage == "")
                             {
-                                Preferences.Set("iduser", _token.siduser);
-                                Preferences.Set("usrname", _token.susername);
+                                Preferences.Set("iduser", _response.siduser);
+                                Preferences.Set("usrname", _response.susername);
                             }
                             else
                             {
-                                serror = _token.errormessage;
+                                serror = _response.errormessage;
                             }
                         }
                         else

@@ -120,8 +120,7 @@ namespace Garlatix.Xam.Views
                         // success flag makes the server's errormessage the shown error.
                         if (serror == "")
                         {
-                            DeleteProduct_response _response = new DeleteProduct_response();
-                            _response = JsonConvert.DeserializeObject<DeleteProduct_response>(sresponse);
+                            DeleteProduct_response _response = JsonConvert.DeserializeObject<DeleteProduct_response>(sresponse);
                             if (!_response.success)
                             {
                                 serror = _response.errormessage;

@@ -99,8 +99,7 @@ namespace Garlatix.Xam.Views
                                         HttpHelper.GenericHttpRequest("POST", GlobalVars.urlRegistro, Newtonsoft.Json.JsonConvert.SerializeObject(_request), ref sresponse, ref serror);
                                         if (sresponse != "")
                                         {
-                                            RegisterUser_Response _response = new RegisterUser_Response();
-                                            _response = Newtonsoft.Json.JsonConvert.DeserializeObject<RegisterUser_Response>(sresponse);
+                                            RegisterUser_Response _response = Newtonsoft.Json.JsonConvert.DeserializeObject<RegisterUser_Response>(sresponse);
                                             // An empty errormessage means success. serror stays
                                             // empty, so the success alert runs.
                                             if (_response.errormessage == "")
