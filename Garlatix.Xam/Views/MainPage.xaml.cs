@@ -29,7 +29,7 @@ namespace Garlatix.Xam.Views
 
             // This cached page is a different instance from the HomePage the XAML sets as Detail,
             // so the first pick of "Mapa" still swaps Detail.
-            MenuPages.Add("Mapa", (NavigationPage)new NavigationPage(new HomePage()));
+            MenuPages.Add("Mapa", new NavigationPage(new HomePage()));
 
             _allGroups = MenuGroup.All;
             UpdateListContent();
@@ -58,14 +58,14 @@ namespace Garlatix.Xam.Views
             int grupoIndex = 0;
 
             if (sender.GetType() == typeof(Button))
-                grupoIndex = _expandedGroups.IndexOf((((sender as Button).CommandParameter)) as MenuGroup);
+                grupoIndex = _expandedGroups.IndexOf((sender as Button).CommandParameter as MenuGroup);
             else
             {
                 var stackSender = (StackLayout)sender;
                 if (stackSender.GestureRecognizers.Count > 0)
                 {
                     TapGestureRecognizer tapped = (TapGestureRecognizer)stackSender.GestureRecognizers[0];
-                    grupoIndex = _expandedGroups.IndexOf((tapped.CommandParameter) as MenuGroup);
+                    grupoIndex = _expandedGroups.IndexOf(tapped.CommandParameter as MenuGroup);
                 }
             }
 
@@ -77,7 +77,7 @@ namespace Garlatix.Xam.Views
                 UpdateListContent();
             }
             else
-                ProcessPage(_allGroups[grupoIndex].Title.ToString());
+                ProcessPage(_allGroups[grupoIndex].Title);
         }
 
         void UpdateListContent()
@@ -87,15 +87,15 @@ namespace Garlatix.Xam.Views
             _expandedGroups = new ObservableCollection<MenuGroup>();
             foreach (MenuGroup group in _allGroups)
             {
-                MenuGroup groudmenu = new MenuGroup(group.Title, group.ShortName, group.Expanded);
+                MenuGroup groupmenu = new MenuGroup(group.Title, group.ShortName, group.Expanded);
                 // A collapsed copy holds no items, so MenuCount keeps the real number of submenus.
-                groudmenu.MenuCount = group.Count;
+                groupmenu.MenuCount = group.Count;
                 if (group.Expanded)
                 {
                     foreach (SubMenu item in group)
-                        groudmenu.Add(item);
+                        groupmenu.Add(item);
                 }
-                _expandedGroups.Add(groudmenu);
+                _expandedGroups.Add(groupmenu);
             }
             navigationDrawerList.ItemsSource = _expandedGroups;
         }
