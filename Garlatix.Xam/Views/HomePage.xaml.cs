@@ -113,8 +113,7 @@ namespace Garlatix.Xam.Views
         {
             // ClassId is bound to the provider's siduser in the pin template, and Label to its
             // name; both are handed to the conversation page through GlobalVars.
-            String iduser =((Pin)sender).ClassId;
-            GlobalVars.pasoIdUser = iduser;
+            GlobalVars.pasoIdUser = ((Pin)sender).ClassId;
             GlobalVars.pasoNombreUser=((Pin)sender).Label;
             Navigation.PushModalAsync(new IniciaTruePage1());
         }

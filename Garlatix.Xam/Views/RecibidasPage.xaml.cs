@@ -44,9 +44,9 @@ namespace Garlatix.Xam.Views
             {
                 string respuesta = "";
 
-                Solcitudes_Request _reqv = new Solcitudes_Request() { idstatus = 0, isenviada = false, siduserfrom = "", siduserto = Preferences.Get("iduser", "") };
+                Solcitudes_Request _request = new Solcitudes_Request() { idstatus = 0, isenviada = false, siduserfrom = "", siduserto = Preferences.Get("iduser", "") };
 
-                HttpHelper.GenericHttpRequest("POST", GlobalVars.urlGetSolicitudes, JsonConvert.SerializeObject(_reqv), ref respuesta, ref serror);
+                HttpHelper.GenericHttpRequest("POST", GlobalVars.urlGetSolicitudes, JsonConvert.SerializeObject(_request), ref respuesta, ref serror);
 
                 if (respuesta != "")
                 {
