@@ -11,7 +11,7 @@ namespace Garlatix.Xam.Helpers
         public static string urlBuscaMapa => Preferences.Get("webservice", "") + "api/Maps/Buscar";
         public static string urlGetProductos => Preferences.Get("webservice", "") + "api/ProductosServicios/Productos";
         public static string urlNewProduct => Preferences.Get("webservice", "") + "api/ProductosServicios/NewProduct";
-        public static string urlDelteProduct => Preferences.Get("webservice", "") + "api/ProductosServicios/DeleteProduct";
+        public static string urlDeleteProduct => Preferences.Get("webservice", "") + "api/ProductosServicios/DeleteProduct";
         public static string urlGetSolicitudes => Preferences.Get("webservice", "") + "api/Solicitudes/Solicitudes";
         public static string urlMensaje1 => Preferences.Get("webservice", "") + "api/Mensajes/Mensaje1";
         public static string urlGetChatMessages => Preferences.Get("webservice", "") + "api/Mensajes/GetChatMessages";

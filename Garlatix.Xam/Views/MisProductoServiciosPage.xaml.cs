@@ -114,7 +114,7 @@ namespace Garlatix.Xam.Views
                         };
 
                         string sresponse = "";
-                        HttpHelper.GenericHttpRequest("POST", GlobalVars.urlDelteProduct, JsonConvert.SerializeObject(_request), ref sresponse, ref serror);
+                        HttpHelper.GenericHttpRequest("POST", GlobalVars.urlDeleteProduct, JsonConvert.SerializeObject(_request), ref sresponse, ref serror);
 
                         // The body is parsed only when the helper reported no error. A false
                         // success flag makes the server's errormessage the shown error.
